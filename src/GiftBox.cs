@@ -1,0 +1,41 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class GiftBox : MonoBehaviour
+{
+    private void OnTriggerEnter2D(Collider2D col)
+    {
+        if (col.CompareTag("Player"))
+        {
+            GetRandomSneaker();
+        }
+    }
+
+    /// <summary>
+    /// Collects the indices whose "Item" key is still 0, picks one at random, marks it 1 and shows
+    /// its sprite as the reward.
+    /// </summary>
+    void GetRandomSneaker()
+    {
+        var opened = new List<int>();
+        for (var i = 0; i < Singleton<GameManager>.Instance().sneakers.Length; i++)
+        {
+            var id = i;
+            if (SaveManager.GetKey("Item" + id, 0) == 0)
+            {
+                opened.Add(id);
+            }
+        }
+
+        Singleton<GameManager>.Instance().sfxController.clip = Singleton<GameManager>.Instance().giftDragClip;
+        Singleton<GameManager>.Instance().sfxController.Play();
+        // With an empty list the index lookup below throws; GiftChanse only enables a box while at
+        // least one sneaker is still locked.
+        var randomSneaker = UnityEngine.Random.Range(0, opened.Count);
+        print(opened[randomSneaker]);
+        SaveManager.SetKey("Item" + opened[randomSneaker], 1);
+        Singleton<UIManager>.Instance().ShowRewardPanel(Singleton<GameManager>.Instance().sneakers[opened[randomSneaker]].GetComponent<SpriteRenderer>().sprite);
+        // Hiding the box stops a second trigger from granting another sneaker.
+        gameObject.SetActive(false);
+    }
+}
