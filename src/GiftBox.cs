@@ -35,6 +35,7 @@ public class GiftBox : MonoBehaviour
         print(opened[randomSneaker]);
         SaveManager.SetKey("Item" + opened[randomSneaker], 1);
         Singleton<UIManager>.Instance().ShowRewardPanel(Singleton<GameManager>.Instance().sneakers[opened[randomSneaker]].GetComponent<SpriteRenderer>().sprite);
+        Singleton<GameManager>.Instance().currentSneakerIndex = opened[randomSneaker];
         // Hiding the box stops a second trigger from granting another sneaker.
         gameObject.SetActive(false);
     }

@@ -288,5 +288,7 @@ public class Shoes : MonoBehaviour
 
     void CheckingDieDistance ()
     {
+        if (!failure && transform.position.y < GetStayPosition().y + fallDistance)
+            Fail();
     }
 }

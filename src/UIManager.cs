@@ -228,6 +228,8 @@ public class UIManager : Singleton<UIManager>
 
     public void UpdateMoney()
     {
+        UpdateMoneyGameText();
+        UpdateMoneyShopText();
     }
 
     /// <summary>

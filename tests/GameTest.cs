@@ -43,7 +43,7 @@ public abstract class GameTest : IDisposable
     protected static void Play(Action afterBuild = null)
     {
         Host.Load(afterBuild);
-        Do("click Canvas/MenuPanel/StartButton");
+        Do("click Canvas/MenuPanel/StartButton", "wait 0.5");
     }
 
     // A swipe up and to the right, then 0.7 s of flight.
