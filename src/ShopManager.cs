@@ -250,7 +250,13 @@ public class ShopManager : Singleton<ShopManager>
 
     void UpdateRandomButton()
     {
-        if (GameManager.Instance().Money >= randomPrice[currentPage])
+        int counterLockItem = 0;
+        for (int i = currentPage * quantityItemInPanel; i < (currentPage * quantityItemInPanel) + quantityItemInPanel; i++)
+        {
+            if (!SaveManager.HasKey("Item" + i.ToString())) counterLockItem++;
+        }
+        // Off with fewer than two locked items on the page, as UpdateAllBlockItem leaves it.
+        if (GameManager.Instance().Money >= randomPrice[currentPage] && counterLockItem > 1)
         {
             buttonRandomItem.interactable = true;
         }
