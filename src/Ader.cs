@@ -16,6 +16,7 @@ public class Ader : MonoBehaviour {
 
     void Start()
     {
+        timer = adTime;
 
         // When a scene reloads, its copy destroys itself so that only one timer keeps running.
         if (singleton != null)
@@ -26,8 +27,6 @@ public class Ader : MonoBehaviour {
 
         singleton = this;
         DontDestroyOnLoad(gameObject);
-
-        timer = adTime;
     }
 
     void Update()
