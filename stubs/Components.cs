@@ -152,7 +152,6 @@ namespace UnityEngine
         public RigidbodyType2D bodyType { get; set; }
         public bool simulated { get; set; } = true;
         public float mass { get; set; } = 1;
-        public float gravityScale { get; set; } = 1;
 
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
@@ -175,7 +174,7 @@ namespace UnityEngine
             foreach (var rb in Engine.ActiveObjects().SelectMany(go => go.components).OfType<Rigidbody2D>().ToArray())
             {
                 if (!rb.simulated || rb.bodyType != RigidbodyType2D.Dynamic) continue;
-                rb.velocity += new Vector2(0, -9.81f * rb.gravityScale * dt);
+                rb.velocity += new Vector2(0, -9.81f * dt);
                 rb.transform.position += (Vector3)(rb.velocity * dt);
                 rb.transform.rotation = Quaternion.Euler(new Vector3(0, 0, rb.transform.rotation.eulerAngles.z + rb.angularVelocity * dt));
             }
@@ -209,17 +208,14 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip { get; set; }
-        public bool isPlaying { get; private set; }
 
         public void Play()
         {
-            isPlaying = true;
             Console.WriteLine("sound " + (clip ? clip.name : "(none)"));
         }
 
         public void Stop()
         {
-            isPlaying = false;
         }
     }
 
@@ -271,12 +267,12 @@ namespace UnityEngine
         public Vector3 GetPosition(int index) => positions[index];
     }
 
-    /// <summary>Alive for duration seconds after it starts playing (on becoming active, or Play).</summary>
+    /// <summary>Alive for a second after it starts playing (on becoming active, or Play).</summary>
     public class ParticleSystem : Component
     {
+        const float Duration = 1;
         float startTime;
 
-        public float duration = 1;
         public bool enableEmission { get; set; } = true;
 
         internal override void Enabled() => startTime = Time.time;
@@ -284,7 +280,7 @@ namespace UnityEngine
         public bool IsAlive(bool withChildren = true)
         {
             var systems = withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this };
-            return systems.Any(s => Time.time < s.startTime + s.duration);
+            return systems.Any(s => Time.time < s.startTime + Duration);
         }
 
         public void Play(bool withChildren = true)
