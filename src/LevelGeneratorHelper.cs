@@ -91,7 +91,7 @@ public class LevelGeneratorHelper : Singleton<LevelGeneratorHelper> {
 
         // respawn chanse
         var chanse = UnityEngine.Random.Range(0, 100);
-        if (chanse <= giftChanse)
+        if (chanse < giftChanse)
         {
             giftBox.GetComponent<Block>().giftBox = true;
             giftBox.SetActive(true);
@@ -123,7 +123,7 @@ public class LevelGeneratorHelper : Singleton<LevelGeneratorHelper> {
     {
         for (int i = 0; i < BackgroundsOnScene.Count; i++)
         {
-            Transform _shoes = GameObject.FindGameObjectWithTag("Player").transform;
+            Transform _shoes = Singleton<CameraController>.Instance().target;
             int a = i;
             Transform _block = BackgroundsOnScene[a].transform;
 
@@ -132,8 +132,8 @@ public class LevelGeneratorHelper : Singleton<LevelGeneratorHelper> {
                 GameObject _gift = _block.transform.Find("GiftBox").gameObject;
 
                 float _distance = Vector3.Distance(_shoes.position, _gift.transform.position);
-                // Gifts between 10 and 40 units away are hidden; closer ones stay visible but
-                // flagged so the nearby gift is not counted as a reward.
+                // Gifts between 10 and 40 units away are hidden; closer ones keep what the roll
+                // gave them but are flagged so the nearby gift is not counted as a reward.
                 if (_distance <= 40 && _distance > 10)
                 {
                     _gift.GetComponent<Block>().giftBox = false;
@@ -142,7 +142,6 @@ public class LevelGeneratorHelper : Singleton<LevelGeneratorHelper> {
                 if (_distance <= 10)
                 {
                     _gift.GetComponent<Block>().giftBox = false;
-                    _gift.SetActive(true);
                 }
             } 
 

@@ -152,9 +152,6 @@ public class ShopManager : Singleton<ShopManager>
                 // temp is captured per iteration so each click handler keeps its own index. Page
                 // 1, slot 2 gives 11.
                 int temp = i * quantityItemInPanel + j;
-                // This appends to a list that ItemsPageAssign already filled, so items is now
-                // twice as long. The indices used here still point to the first half.
-                items.Add(page[i].transform.GetChild(j).gameObject);
                 items[temp].GetComponent<Button>().onClick.AddListener(() => ButtonItem(temp));
             }
         }
@@ -245,6 +242,7 @@ public class ShopManager : Singleton<ShopManager>
                 buttonSelect.interactable = true;
 
                 UpdateAllBlockItem();
+                ButtonItem(currentItemSelected);
             }
     }
 
@@ -334,6 +332,8 @@ public class ShopManager : Singleton<ShopManager>
             // it must finish.
             StartCoroutine(RandomItem());
             GameManager.Instance().Money -= randomPrice[currentPage];
+            // Off until the draw ends, so a second press cannot charge for the same item.
+            buttonRandomItem.interactable = false;
 
             UIManager.Instance().UpdateMoney();
         }
@@ -367,7 +367,7 @@ public class ShopManager : Singleton<ShopManager>
 
         bool select = true;
 
-        // Five toggles make the final item blink: off, on, off, on, off. It ends deselected.
+        // Five toggles make the final item blink: off, on, off, on, off; then it is selected.
         for (int i = 0; i < 5; i++)
         {
             if (select)
@@ -386,7 +386,7 @@ public class ShopManager : Singleton<ShopManager>
         SaveManager.SetKey("Item" + currentItem.ToString(), 1);
 
         UpdateAllBlockItem();
-        currentItemSelected = currentItem;
+        ButtonItem(currentItem);
         yield return null;
     }
 }

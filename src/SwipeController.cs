@@ -45,7 +45,7 @@ public class SwipeController : Singleton<SwipeController>, IBeginDragHandler, ID
         // A zero start point means the drag began without OnBeginDrag setting one.
         if (line.GetPosition(0) == new Vector3(0, 0, 0))
         {
-            line.SetPosition(0, Input.mousePosition);
+            line.SetPosition(0, Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 10f)));
         }
         
         Vector3 mousePos = Input.mousePosition;

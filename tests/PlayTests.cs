@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 public class PlayTests : GameTest
@@ -14,6 +15,14 @@ public class PlayTests : GameTest
         Assert.True(Sneaker.transform.Find("Splash").GetComponent<TrailRenderer>().enabled);
         Assert.Equal(Color.white, SwipeController.Instance().endCrossHair.GetComponent<SpriteRenderer>().color);
         Assert.Contains("sound fly", Printed);
+
+        // A drag begun in flight goes on after the landing: its line starts where the pointer is.
+        var swipe = SwipeController.Instance();
+        Input.SetPointer(new Vector3(300, 600), true);
+        Engine.Send(swipe, "OnBeginDrag", new PointerEventData());
+        Do("wait 0.7", "touch Level/Chunk1/Block", "wait 1.5");
+        Engine.Send(swipe, "OnDrag", new PointerEventData());
+        Assert.Equal(swipe.endCrossHair.position, swipe.line.GetPosition(0));
     }
 
     [Fact]

@@ -46,6 +46,8 @@ public class ShopTests : GameTest
         Assert.Equal(850, Game.Money);
         Assert.Equal(1, PlayerPrefs.GetInt("Item2", 0));
         Assert.False(Active(Shop + "View/Page1/Item3/GrayMask"));
+        // Bought: the button that charged goes, so a second press cannot charge again.
+        Assert.False(Active(Shop + "ButtonOpenItem"));
         Do("click " + Shop + "ButtonSelect");
         Assert.Equal(2, PlayerPrefs.GetInt("CurrentItem", 0));
         Assert.False(Active("Canvas/ShopPanel"));
@@ -96,6 +98,10 @@ public class ShopTests : GameTest
         Assert.True(Interactable(Shop + "ButtonRandomItem"));
         Assert.Equal("600", TextAt(Shop + "ButtonRandomItem/Price"));
         Do("click " + Shop + "ButtonLeft");
+        Assert.False(Interactable(Shop + "ButtonRandomItem"));
+
+        // Off while a draw runs, so a second press cannot charge for the same item.
+        Do("click " + Shop + "ButtonRight", "click " + Shop + "ButtonRandomItem");
         Assert.False(Interactable(Shop + "ButtonRandomItem"));
     }
 

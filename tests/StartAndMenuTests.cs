@@ -12,7 +12,8 @@ public class StartAndMenuTests : GameTest
         PlayerPrefs.SetFloat("StayPositionX", 16.03f);
         PlayerPrefs.SetFloat("StayPositionY", -1.92f);
         PlayerPrefs.SetFloat("StayPositionCameraX", 14f);
-        Host.Load();
+        // The scene's own sneaker, far ahead, goes at load: distances count from the saved one.
+        Host.Load(() => new GameObject("Sneaker1") { tag = "Player" }.transform.position = new Vector3(62, 5));
 
         Assert.Equal("Sneaker4(Clone)", Sneaker.name);
         Assert.Equal(new Vector3(16.03f, -1.92f), Sneaker.transform.position);
@@ -43,6 +44,14 @@ public class StartAndMenuTests : GameTest
         Engine.Reset();
         Host.Load(() => Object.FindObjectOfType<LevelGeneratorHelper>().giftChanse = -1);
         Assert.False(Active("Level/Chunk4/GiftBox"));
+
+        // A gift box near a resumed place is not shown when every sneaker is unlocked.
+        Engine.Reset();
+        for (int i = 0; i < GameScene.SneakerCount; i++) PlayerPrefs.SetInt("Item" + i, 1);
+        PlayerPrefs.SetFloat("StayPositionX", 43.83f);
+        PlayerPrefs.SetFloat("StayPositionY", 0.5f);
+        Host.Load(() => Object.FindObjectOfType<LevelGeneratorHelper>().giftChanse = 100);
+        Assert.False(Active("Level/Chunk3/GiftBox"));
     }
 
     [Fact]
