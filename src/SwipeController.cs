@@ -42,15 +42,16 @@ public class SwipeController : Singleton<SwipeController>, IBeginDragHandler, ID
             return;
         }
 
-        // A zero start point means the drag began without OnBeginDrag setting one.
-        if (line.GetPosition(0) == new Vector3(0, 0, 0))
-        {
-            line.SetPosition(0, Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 10f)));
-        }
-        
         Vector3 mousePos = Input.mousePosition;
         mousePos.z = 10f;
         Vector3 worldPos = Camera.main.ScreenToWorldPoint(mousePos);
+
+        // A zero start point means the drag began without OnBeginDrag setting one.
+        if (line.GetPosition(0) == new Vector3(0, 0, 0))
+        {
+            line.SetPosition(0, worldPos);
+        }
+        
         endCrossHair.position = worldPos;
         line.SetPosition(1, worldPos);
     }
