@@ -45,11 +45,10 @@ public class Block : MonoBehaviour
         List<int> lockSneakers = new List<int>();
         for (int i = 0; i < Singleton<GameManager>.Instance().sneakers.Length; i++)
         {
-            int index = i;
             // A stored 0, or no key at all, means the sneaker is still locked.
-            if (SaveManager.GetKey("Item" + index, 0) == 0)
+            if (SaveManager.GetKey("Item" + i, 0) == 0)
             {
-                lockSneakers.Add(index);
+                lockSneakers.Add(i);
             }
         }
         // With everything unlocked, no sound plays and no reward panel appears.

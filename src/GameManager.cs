@@ -155,12 +155,11 @@ public class GameManager : Singleton<GameManager>
         
         
         // CurSneakerIndex must be within sneakers, or this throws on load.
-        var obj = (GameObject)Instantiate(sneakers[CurSneakerIndex], StayPosition, Quaternion.identity);
-        Transform objTransform = obj.transform;
+        var obj = Instantiate(sneakers[CurSneakerIndex], StayPosition, Quaternion.identity);
         // The camera follows the new sneaker; LevelGeneratorHelper reads the Shoes component
         // through this target.
-        Singleton<CameraController>.Instance().target = objTransform;
-        objTransform.position = StayPosition;
+        Singleton<CameraController>.Instance().target = obj.transform;
+        obj.transform.position = StayPosition;
         
     }
 }

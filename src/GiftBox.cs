@@ -20,10 +20,9 @@ public class GiftBox : MonoBehaviour
         var opened = new List<int>();
         for (var i = 0; i < Singleton<GameManager>.Instance().sneakers.Length; i++)
         {
-            var id = i;
-            if (SaveManager.GetKey("Item" + id, 0) == 0)
+            if (SaveManager.GetKey("Item" + i, 0) == 0)
             {
-                opened.Add(id);
+                opened.Add(i);
             }
         }
 

@@ -16,14 +16,12 @@ public class LevelGeneratorHelper : Singleton<LevelGeneratorHelper> {
         // gift chanse
         for (int i = 0; i < BackgroundsOnScene.Count; i++)
         {
-            int a = i;
-            GiftChanse(BackgroundsOnScene[a].transform);
+            GiftChanse(BackgroundsOnScene[i].transform);
         }
         
         for (int i = 0; i < BackgroundsOnScene.Count; i++)
         {
-            int a = i;
-            FlashLightSpawn(BackgroundsOnScene[a].transform);
+            FlashLightSpawn(BackgroundsOnScene[i].transform);
         }
 
         StartingCheckDeactivated();
@@ -33,27 +31,26 @@ public class LevelGeneratorHelper : Singleton<LevelGeneratorHelper> {
     {
         for (int i = 0; i < BackgroundsOnScene.Count; i++)
         {
-            int a = i;
            // A block is recycled once its x is more than 30 units behind the saved resting x, not
            // the moving sneaker.
-           if (BackgroundsOnScene[a].transform.position.x + 30 < Singleton<CameraController>.Instance().target.GetComponent<Shoes>().GetStayPosition().x) 
+           if (BackgroundsOnScene[i].transform.position.x + 30 < Singleton<CameraController>.Instance().target.GetComponent<Shoes>().GetStayPosition().x) 
             {
-                BackgroundsOnScene[a].transform.position = endPos;
+                BackgroundsOnScene[i].transform.position = endPos;
                 
                 // Animators switched off by StartingCheckDeactivated come back on once a block is
                 // recycled.
-                ResetAnimators(a);
+                ResetAnimators(i);
 
                 // Each recycled block sits 13.9 right and 1.21 up from the previous one; for
                 // example, endPos (100, 5) becomes (113.9, 6.21).
                 endPos.x += 13.9f;
                 endPos.y += 1.21f;
 
-                GiftChanse(BackgroundsOnScene[a].transform);
+                GiftChanse(BackgroundsOnScene[i].transform);
 
-                FlashLightSpawn(BackgroundsOnScene[a].transform);
+                FlashLightSpawn(BackgroundsOnScene[i].transform);
 
-                GoldRessurect(BackgroundsOnScene[a].transform);
+                GoldRessurect(BackgroundsOnScene[i].transform);
             }
         }
     }
@@ -77,10 +74,9 @@ public class LevelGeneratorHelper : Singleton<LevelGeneratorHelper> {
         var opened = new List<int>();
         for (var i = 0; i < Singleton<GameManager>.Instance().sneakers.Length; i++)
         {
-            var id = i;
-            if (SaveManager.GetKey("Item" + id, 0) == 0)
+            if (SaveManager.GetKey("Item" + i, 0) == 0)
             {
-                opened.Add(id);
+                opened.Add(i);
             }
         }
         
@@ -124,8 +120,7 @@ public class LevelGeneratorHelper : Singleton<LevelGeneratorHelper> {
         for (int i = 0; i < BackgroundsOnScene.Count; i++)
         {
             Transform _shoes = Singleton<CameraController>.Instance().target;
-            int a = i;
-            Transform _block = BackgroundsOnScene[a].transform;
+            Transform _block = BackgroundsOnScene[i].transform;
 
             if (_block.transform.Find("GiftBox")) 
             {

@@ -204,7 +204,7 @@ public class Shoes : MonoBehaviour
         {
             Singleton<GameManager>.Instance().sfxController.clip = Singleton<GameManager>.Instance().hitGroundClip;
             Singleton<GameManager>.Instance().sfxController.Play();
-            var effect = Instantiate(groundEffectObj, col.contacts[0].point, Quaternion.identity);
+            Instantiate(groundEffectObj, col.contacts[0].point, Quaternion.identity);
             timeWhenWeBangEnd = Time.time;
         }
     }

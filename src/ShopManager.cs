@@ -104,8 +104,7 @@ public class ShopManager : Singleton<ShopManager>
         int linearIndexer = 0;
         for (int i = 0; i < view.childCount; i++)
         {
-            int temp = i;
-            page.Add(view.GetChild(temp).gameObject);
+            page.Add(view.GetChild(i).gameObject);
             for (int j = 0; j < view.GetChild(i).childCount; j++)
             {
                 items.Add(view.GetChild(i).GetChild(j).gameObject);
