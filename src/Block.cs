@@ -60,7 +60,7 @@ public class Block : MonoBehaviour
         int n = Random.Range(0, lockSneakers.Count);
         SaveManager.SetKey("Item" + lockSneakers[n], 1);
         Singleton<UIManager>.Instance().ShowRewardPanel(Singleton<GameManager>.Instance().sneakers[lockSneakers[n]].GetComponent<SpriteRenderer>().sprite);
-        Singleton<GameManager>.Instance().currentSneakerIndex = lockSneakers[n];
+        Singleton<GameManager>.Instance().giftSneakerIndex = lockSneakers[n];
     }
 
 

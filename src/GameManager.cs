@@ -24,7 +24,7 @@ public class GameManager : Singleton<GameManager>
     private int money;
     private int bestScore;
     private int curSneakerIndex;
-    public bool lineLenghtSmall { get; set; }
+    public bool lineLongEnough { get; set; }
     public Quaternion stayRotation { get; set; }
 
     public GameObject[] sneakers;
@@ -45,7 +45,7 @@ public class GameManager : Singleton<GameManager>
         }
     }
 
-    public int currentSneakerIndex { get; set; }
+    public int giftSneakerIndex { get; set; }
 
 
     public int Money

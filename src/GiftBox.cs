@@ -17,12 +17,12 @@ public class GiftBox : MonoBehaviour
     /// </summary>
     void GetRandomSneaker()
     {
-        var opened = new List<int>();
+        var lockSneakers = new List<int>();
         for (var i = 0; i < Singleton<GameManager>.Instance().sneakers.Length; i++)
         {
             if (SaveManager.GetKey("Item" + i, 0) == 0)
             {
-                opened.Add(i);
+                lockSneakers.Add(i);
             }
         }
 
@@ -30,11 +30,11 @@ public class GiftBox : MonoBehaviour
         Singleton<GameManager>.Instance().sfxController.Play();
         // With an empty list the index lookup below throws; GiftChanse only enables a box while at
         // least one sneaker is still locked.
-        var randomSneaker = UnityEngine.Random.Range(0, opened.Count);
-        print(opened[randomSneaker]);
-        SaveManager.SetKey("Item" + opened[randomSneaker], 1);
-        Singleton<UIManager>.Instance().ShowRewardPanel(Singleton<GameManager>.Instance().sneakers[opened[randomSneaker]].GetComponent<SpriteRenderer>().sprite);
-        Singleton<GameManager>.Instance().currentSneakerIndex = opened[randomSneaker];
+        var randomSneaker = UnityEngine.Random.Range(0, lockSneakers.Count);
+        print(lockSneakers[randomSneaker]);
+        SaveManager.SetKey("Item" + lockSneakers[randomSneaker], 1);
+        Singleton<UIManager>.Instance().ShowRewardPanel(Singleton<GameManager>.Instance().sneakers[lockSneakers[randomSneaker]].GetComponent<SpriteRenderer>().sprite);
+        Singleton<GameManager>.Instance().giftSneakerIndex = lockSneakers[randomSneaker];
         // Hiding the box stops a second trigger from granting another sneaker.
         gameObject.SetActive(false);
     }

@@ -55,13 +55,13 @@ public class LevelGeneratorHelper : Singleton<LevelGeneratorHelper> {
         }
     }
 
-    void ResetAnimators(int _temp)
+    void ResetAnimators(int _blockIndex)
     {
-        for (int i = 0; i < BackgroundsOnScene[_temp].transform.childCount; i++)
+        for (int i = 0; i < BackgroundsOnScene[_blockIndex].transform.childCount; i++)
         {
-            if (BackgroundsOnScene[_temp].transform.GetChild(i).GetComponent<Animator>())
+            if (BackgroundsOnScene[_blockIndex].transform.GetChild(i).GetComponent<Animator>())
             {
-                BackgroundsOnScene[_temp].transform.GetChild(i).GetComponent<Animator>().enabled = true;
+                BackgroundsOnScene[_blockIndex].transform.GetChild(i).GetComponent<Animator>().enabled = true;
             }
         }
     }
@@ -71,19 +71,19 @@ public class LevelGeneratorHelper : Singleton<LevelGeneratorHelper> {
         // Blocks with no GiftBox child are skipped before any save keys are read.
         if (!_block.transform.Find("GiftBox")) return;
 
-        var opened = new List<int>();
+        var lockSneakers = new List<int>();
         for (var i = 0; i < Singleton<GameManager>.Instance().sneakers.Length; i++)
         {
             if (SaveManager.GetKey("Item" + i, 0) == 0)
             {
-                opened.Add(i);
+                lockSneakers.Add(i);
             }
         }
         
         GameObject giftBox = _block.transform.Find("GiftBox").gameObject;
 
         // check for skins
-        if (opened.Count <= 0) return;
+        if (lockSneakers.Count <= 0) return;
 
         // respawn chanse
         var chanse = UnityEngine.Random.Range(0, 100);

@@ -71,9 +71,9 @@ public class Shoes : MonoBehaviour
             return;
         }
 
-        // Input is only read while resting, while play is allowed and while the aim line is short
+        // Input is only read while resting, while play is allowed and while the aim line is long
         // enough.
-        if (rb.bodyType != RigidbodyType2D.Kinematic || !Singleton<CameraController>.Instance().accessToPlay || !Singleton<GameManager>.Instance().lineLenghtSmall) return;
+        if (rb.bodyType != RigidbodyType2D.Kinematic || !Singleton<CameraController>.Instance().accessToPlay || !Singleton<GameManager>.Instance().lineLongEnough) return;
         
         if (Input.touchCount > 1)
         {

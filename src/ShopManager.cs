@@ -148,10 +148,10 @@ public class ShopManager : Singleton<ShopManager>
         {
             for (int j = 0; j < quantityItemInPanel; j++)
             {
-                // temp is captured per iteration so each click handler keeps its own index. Page
+                // itemIndex is captured per iteration so each click handler keeps its own index. Page
                 // 1, slot 2 gives 11.
-                int temp = i * quantityItemInPanel + j;
-                items[temp].GetComponent<Button>().onClick.AddListener(() => ButtonItem(temp));
+                int itemIndex = i * quantityItemInPanel + j;
+                items[itemIndex].GetComponent<Button>().onClick.AddListener(() => ButtonItem(itemIndex));
             }
         }
 

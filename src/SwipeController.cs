@@ -102,21 +102,21 @@ public class SwipeController : Singleton<SwipeController>, IBeginDragHandler, ID
         // Anything shorter than 1 world unit is flagged as short in GameManager.
         if(length < 1f)
         {
-            GameManager.Instance().lineLenghtSmall = false;
+            GameManager.Instance().lineLongEnough = false;
         }
         else
         {
-            GameManager.Instance().lineLenghtSmall = true;
+            GameManager.Instance().lineLongEnough = true;
         }
 
 
         // Truncated to int, so a drag shorter than a full viewport width gives a scale of 0.
         line.material.mainTextureScale = (new Vector2((int)Vector2.Distance(startPoint, endPoint), 1));
 
-        var endPosToCheck = endPoint - startPoint;
-        var endPosToCheck2 = endPosToCheck * CameraController.Instance().target.GetComponent<Shoes>().force;
+        var dir = endPoint - startPoint;
+        var power = dir * CameraController.Instance().target.GetComponent<Shoes>().force;
         // A drag that would push the shoe downward turns everything red as a warning.
-        if (endPosToCheck2.y < 0)
+        if (power.y < 0)
         {
             line.startColor = Color.red;
             line.endColor = Color.red;

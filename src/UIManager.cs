@@ -126,7 +126,7 @@ public class UIManager : Singleton<UIManager>
     }
 
     /// <summary>
-    /// Replaces the current shoe with the sneaker at currentSneakerIndex and makes it the camera
+    /// Replaces the current shoe with the sneaker at giftSneakerIndex and makes it the camera
     /// target.
     /// </summary>
     void rewardContinueWithNewSneakers()
@@ -135,8 +135,8 @@ public class UIManager : Singleton<UIManager>
         {
             Destroy(GameObject.FindGameObjectWithTag("Player"));
         }
-        // currentSneakerIndex must be a valid index into sneakers.
-        GameObject player = Instantiate(GameManager.Instance().sneakers[GameManager.Instance().currentSneakerIndex], GameManager.Instance().StayPosition, Quaternion.identity);
+        // giftSneakerIndex must be a valid index into sneakers.
+        GameObject player = Instantiate(GameManager.Instance().sneakers[GameManager.Instance().giftSneakerIndex], GameManager.Instance().StayPosition, Quaternion.identity);
         CameraController.Instance().target = player.transform;
         giveReward = false;
         giftPanel.SetActive(false);
