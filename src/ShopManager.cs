@@ -148,8 +148,8 @@ public class ShopManager : Singleton<ShopManager>
         {
             for (int j = 0; j < quantityItemInPanel; j++)
             {
-                // itemIndex is captured per iteration so each click handler keeps its own index. Page
-                // 1, slot 2 gives 11.
+                // itemIndex is captured per iteration so each click handler keeps its own index.
+                // Page 1, slot 2 gives 11.
                 int itemIndex = i * quantityItemInPanel + j;
                 items[itemIndex].GetComponent<Button>().onClick.AddListener(() => ButtonItem(itemIndex));
             }
